@@ -93,10 +93,9 @@ namespace AsmVersionUpdater
                     {
                         build_num = (DateTime.Today.Month * 100) + DateTime.Today.Day;
 
-                        // This compares the saved old build with the literal new build setting.
-                        // When the setting is *date* or *inc*, the two never match, so no 1200 is
-                        // added here.
-                        if ((old_major.Value == new_major.Value) && (old_minor.Value == new_minor.Value) && (build == new_build.Value) && (build_num < int.Parse(old_rev.Value)))
+                        // This compares the saved old build with the build just computed, so the
+                        // 1200 is added only while the build stays the same.
+                        if ((old_major.Value == new_major.Value) && (old_minor.Value == new_minor.Value) && (build == old_build.Value) && (build_num < int.Parse(old_rev.Value)))
                             build_num += 1200;
 
                         old_rev.Value = build_num.ToString();
@@ -104,9 +103,9 @@ namespace AsmVersionUpdater
                     }
                     else if (new_rev.Value == "*inc*")
                     {
-                        // This has the same comparison, so with a *date* or *inc* build the
-                        // revision is always reset to 0.
-                        if ((old_major.Value == new_major.Value) && (old_minor.Value == new_minor.Value) && (build == new_build.Value))
+                        // This has the same comparison, so the revision is reset to 0 whenever
+                        // the build changed.
+                        if ((old_major.Value == new_major.Value) && (old_minor.Value == new_minor.Value) && (build == old_build.Value))
                         {
                             build_num = int.Parse(old_rev.Value);
                             build_num = build_num + 1;

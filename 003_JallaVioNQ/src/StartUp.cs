@@ -2,6 +2,7 @@ using System;
 
 using System.Windows.Forms;
 using JallaVio.NQ.Core;
+using JallaVio.NQ.Host;
 
 namespace JallaVio.NQ
 {

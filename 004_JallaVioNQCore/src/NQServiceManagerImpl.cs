@@ -125,6 +125,8 @@ namespace JallaVio.NQ.Core {
 
 			// Set the current host mode
 			_hostMode = hostMode;
+			// The default component loader reads the program's folder.
+			_componentPath = AppDomain.CurrentDomain.BaseDirectory;
 
 			// Create a log message cache until the services have been loaded
 			_logMessageCache = new LogMessageCache();
@@ -202,7 +204,7 @@ namespace JallaVio.NQ.Core {
 				else {
 					// Create new ApplicationData folder and log-file if not existing yet
 					logfiletemp = Path.Combine( Environment.GetFolderPath(
-						Environment.SpecialFolder.ApplicationData ),
+						Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create ),
 						"NQLog." + GetMD5Hash( Environment.CurrentDirectory )+".txt" );
 				}
 				_logFile = logfiletemp;
@@ -521,15 +523,23 @@ namespace JallaVio.NQ.Core {
 
 			// Deactivate services
 			foreach ( Object o in _serviceSinglesList.Values ) {
-				// Only singletons are disposed. Multi-instance services handed out earlier are
-				// owned by their callers, and no ServiceDestroyed event is raised here.
+				// Only singletons are destroyed and disposed. Multi-instance services handed out
+				// earlier are owned by their callers; ServiceDestroyed is raised for each singleton
+				// once it is removed below.
+				if ( o is INQService ) {
+					( ( INQService )o ).DestroyService();
+				}
 				if ( o is IDisposable ) {
 					( ( IDisposable )o ).Dispose();
 				}
 			}
 
 			// Cleanup
+			Type[] destroyed = _serviceSinglesList.Keys.ToArray();
 			_serviceSinglesList.Clear();
+			foreach ( Type t in destroyed ) {
+				OnServiceDestroyed( t );
+			}
 			_serviceList.Clear();
 			_substitutions.Clear();
 			_attachLists.Clear();

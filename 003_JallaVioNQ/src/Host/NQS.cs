@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.Runtime.CompilerServices;
 using System.Windows;
 
 using JallaVio.NQ.Core;
@@ -59,9 +60,19 @@ namespace JallaVio.NQ.Host
 						sourceServiceName = serviceInfo.ServiceInterface.Name;
 					}
 				}
-				MessageBox.Show(e.LogMessage, sourceServiceName, MessageBoxButton.OK,
-				                MessageBoxImage.Exclamation);
+				ShowMessageBox(e, sourceServiceName);
 			}
+		}
+
+		/// <summary>
+		/// Kept apart from the handler: Mono, which lacks WPF, compiles a whole method on its
+		/// first call, so only this Error path needs WPF.
+		/// </summary>
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private static void ShowMessageBox(NQLogEventArgs e, string sourceServiceName)
+		{
+			MessageBox.Show(e.LogMessage, sourceServiceName, MessageBoxButton.OK,
+			                MessageBoxImage.Exclamation);
 		}
 	}
 	#endregion
@@ -129,7 +140,6 @@ namespace JallaVio.NQ.Host
 		private static void ServiceManager_MessageLogged(object sender, NQLogEventArgs e)
 		{
 			string logMessage = String.Empty;
-			// Unlisted log types print with an empty level.
 			switch (e.LogType)
 			{
 				case NQLogType.Debug:
@@ -140,6 +150,9 @@ namespace JallaVio.NQ.Host
 					break;
 				case NQLogType.Info:
 					logMessage = "INFO";
+					break;
+				case NQLogType.Warning:
+					logMessage = "WARN";
 					break;
 			}
 			DateTime logDate = DateTime.Now;
