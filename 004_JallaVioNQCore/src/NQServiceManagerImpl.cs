@@ -203,8 +203,8 @@ namespace JallaVio.NQ.Core {
 				}
 				else {
 					// Create new ApplicationData folder and log-file if not existing yet
-					logfiletemp = Path.Combine( Environment.GetFolderPath(
-						Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create ),
+					logfiletemp = Path.Combine( Directory.CreateDirectory( Environment.GetFolderPath(
+						Environment.SpecialFolder.ApplicationData ) ).FullName,
 						"NQLog." + GetMD5Hash( Environment.CurrentDirectory )+".txt" );
 				}
 				_logFile = logfiletemp;
