@@ -21,7 +21,7 @@ namespace JallaVio.NQ.Core {
 
 		public IEnumerable<INQComponentInfo> LoadComponentData() {
 			List<INQComponentInfo> comps = new List<INQComponentInfo>();
-			string folder = AppDomain.CurrentDomain.BaseDirectory;
+			string folder = NQServiceManager.Instance.ComponentPath;
 
 			foreach ( string file in Directory.GetFiles( folder, "*.dll" ).Concat( Directory.GetFiles( folder, "*.exe" ) ) ) {
 				try {

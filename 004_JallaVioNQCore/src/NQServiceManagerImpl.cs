@@ -125,7 +125,7 @@ namespace JallaVio.NQ.Core {
 
 			// Set the current host mode
 			_hostMode = hostMode;
-			// The default component loader reads the program's folder.
+			// The program's folder, which the default component loader reads.
 			_componentPath = AppDomain.CurrentDomain.BaseDirectory;
 
 			// Create a log message cache until the services have been loaded
