@@ -845,7 +845,7 @@ namespace JallaVio.NQ.Core {
 							else {
 								LogMessage( NQLogType.Error, attList +
 									" contains an incompatible service of type " +
-									_serviceList[attachedList[i]].Name );
+									_serviceInfos[attachedList[i]].ServiceType.Name );
 							}
 						}
 					}
@@ -1336,8 +1336,8 @@ namespace JallaVio.NQ.Core {
 		}
 
 		public void ExitApplication() {
-			// The process exits only if a handler set Cancel to true; with no handler attached,
-			// nothing happens.
+			// The process exits only if a handler is attached and Cancel stays false; with no
+			// handler attached, nothing happens.
 			if ( OnAppExitRequested() ) {
 				Environment.Exit( 0 );
 			}
@@ -1686,9 +1686,8 @@ namespace JallaVio.NQ.Core {
 			if ( AppExitRequested != null ) {
 				NQCancelEventArgs args = new NQCancelEventArgs();
 				AppExitRequested( this, args );
-				// The return value is the handlers' Cancel flag, which ExitApplication treats as
-				// permission to exit.
-				return args.Cancel;
+				// True, permission to exit, unless a handler set Cancel to refuse.
+				return !args.Cancel;
 			}
 
 			return false;
@@ -1780,7 +1779,7 @@ namespace JallaVio.NQ.Core {
 						// The instance is registered only after its constructor returned, so a
 						// failing constructor leaves no entry behind.
 						_serviceSinglesList.Add( serviceInterface, newservice );
-						_loadedSingleton = null;
+						_loadedSingleton = newservice;
 						_singletonCtorLock = false;
 					}
 

@@ -65,7 +65,7 @@ namespace JallaVio.NQ.Core {
 	}
 
 	/// <summary>
-	/// Cancel = true erlaubt das Beenden der Anwendung (siehe ExitApplication).
+	/// Cancel = true verweigert das Beenden der Anwendung (siehe ExitApplication).
 	/// </summary>
 	public class NQCancelEventArgs : CancelEventArgs {
 	}

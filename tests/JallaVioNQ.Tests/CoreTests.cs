@@ -80,6 +80,13 @@ namespace JallaVio.NQ.Tests
 
 			Assert.Empty(manager.CreateAttachedServices<string>("Tests/Plugins"));
 			Assert.Contains(_logged, e => e.LogType == NQLogType.Error && e.LogMessage == "Tests/Plugins contains an incompatible service of type PostInitService");
+
+			// A running singleton of another type is logged the same way, not thrown.
+			NQServiceInfo single = TestLoader.Info(typeof(SingletonService), true);
+			single.AttachedTo = new[] { "Tests/Singles" };
+			TestLoader.Set(single);
+			Assert.Empty(Load(NQHostMode.Console, new TestLoader(), "-lni").GetAttachedServices<string>("Tests/Singles", true, true));
+			Assert.Contains(_logged, e => e.LogType == NQLogType.Error && e.LogMessage == "Tests/Singles contains an incompatible service of type SingletonService");
 		}
 
 		[Fact]
@@ -317,10 +324,14 @@ namespace JallaVio.NQ.Tests
 			NQServiceManagerImpl manager = Start(NQHostMode.Console, new TestLoader(), "-lni");
 			List<object> created = new List<object>();
 			List<Type> destroyed = new List<Type>();
+			object reached = null;
 			manager.ServiceCreated += (sender, e) => created.Add(e.Service);
+			// While the singletons load, the one just created is reachable from ServiceCreated.
+			manager.ServiceCreated += (sender, e) => { if (e.Service is SingletonService) reached = manager.GetService<object>(typeof(SingletonService)); };
 			manager.ServiceDestroyed += (sender, e) => destroyed.Add(e.ServiceInterface);
 			manager.LoadComponents();
 			manager.LoadServices();
+			Assert.Same(manager.GetService<object>(typeof(SingletonService)), reached);
 
 			object methods = manager.CreateService<object>(typeof(MethodService));
 			manager.InvokeService(methods);
@@ -330,7 +341,8 @@ namespace JallaVio.NQ.Tests
 			Assert.Contains(methods, created);
 
 			bool asked = false;
-			manager.AppExitRequested += (sender, e) => { asked = true; e.Cancel = false; };
+			// A handler that cancels keeps the process running.
+			manager.AppExitRequested += (sender, e) => { asked = true; e.Cancel = true; };
 			manager.ExitApplication();
 			Assert.True(asked);
 
