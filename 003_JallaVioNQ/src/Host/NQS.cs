@@ -109,9 +109,8 @@ namespace JallaVio.NQ.Host
 		[STAThread]
 		public static void Main(string[] args)
 		{
-			// Constructed only for its side effect; the instance is discarded and its handler is
-			// never attached here.
-			new NQExceptionHandler();
+			// catch unhandled exceptions on the UI thread, as the GUI host does
+			System.Windows.Forms.Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(new NQExceptionHandler().OnThreadException);
 			NQServiceManagerImpl serviceManager = new NQServiceManagerImpl(args, NQHostMode.ServiceHost);
 			// Must run before any NQServiceManager.Instance access below, including the handler
 			// subscription.
