@@ -138,24 +138,23 @@ namespace JallaVio.NQ.Host
 
 		private static void ServiceManager_MessageLogged(object sender, NQLogEventArgs e)
 		{
-			string logMessage = String.Empty;
+			string category = String.Empty;
 			switch (e.LogType)
 			{
 				case NQLogType.Debug:
-					logMessage = "DEBUG";
+					category = "DEBUG";
 					break;
 				case NQLogType.Error:
-					logMessage = "ERROR";
+					category = "ERROR";
 					break;
 				case NQLogType.Info:
-					logMessage = "INFO";
+					category = "INFO";
 					break;
 				case NQLogType.Warning:
-					logMessage = "WARN";
+					category = "WARN";
 					break;
 			}
-			DateTime logDate = DateTime.Now;
-			Console.WriteLine("[{0:G}] {1}: {2}", logDate, logMessage, e.LogMessage);
+			Console.WriteLine("[{0:G}] {1}: {2}", DateTime.Now, category, e.LogMessage);
 		}
 	}
 }
