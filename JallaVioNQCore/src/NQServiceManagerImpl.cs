@@ -1206,14 +1206,14 @@ namespace JallaVio.NQ.Core {
 			// The chain is followed to its end. For example, with A substituted by B and B by C,
 			// asking for A or B returns C, and asking for C returns null.
 			if ( _substitutions.ContainsKey( serviceInterface ) ) {
-				Type realservicename = _substitutions[serviceInterface];
+				Type realserv = _substitutions[serviceInterface];
 				// Rekursion für mehrere Ersetzungen hintereinander
-				Type res = GetSubstitutingService( realservicename );
+				Type res = GetSubstitutingService( realserv );
 				if ( res != null ) {
 					return res;
 				}
 				else {
-					return realservicename;
+					return realserv;
 				}
 			}
 			else {
@@ -1733,18 +1733,18 @@ namespace JallaVio.NQ.Core {
 			// Substitution is applied before creation. A substituted singleton request returns
 			// default(T) and creates nothing, because the substitute is loaded as its own
 			// singleton.
-			Type realservicename = GetSubstitutingService( serviceInterface );
-			if ( realservicename == null ) {
-				realservicename = serviceInterface;
+			Type realserv = GetSubstitutingService( serviceInterface );
+			if ( realserv == null ) {
+				realserv = serviceInterface;
 			}
-			else if ( realservicename != null ) {
+			else if ( realserv != null ) {
 				//Exit, if a substituation applies and singleton is specified
 				if ( singleInstance ) {
 					return default( T );
 				}
 			}
 
-			return CreateServiceInstanceDirect<T>( realservicename,
+			return CreateServiceInstanceDirect<T>( realserv,
 				constructorParams, cctorParamTypes, singleInstance );
 		}
 
