@@ -117,7 +117,6 @@ namespace JallaVio.NQ.Core {
 		public NQServiceManagerImpl( String[] cmdargs, NQHostMode hostMode,
 			INQComponentLoader componentLoader ) {
 			string[] arrtemp;
-			string logfiletemp;
 
 			if ( hostMode == NQHostMode.Undetermined ) {
 				throw new ArgumentException( "No specific host mode has been set." );
@@ -199,15 +198,14 @@ namespace JallaVio.NQ.Core {
 				arrtemp = _commandLineHelper.IsCmdLineParamSet( "lf" ) ?
 					_commandLineHelper["lf"] : null;
 				if ( arrtemp != null && arrtemp.Length > 0 ) {
-					logfiletemp = arrtemp[0];
+					_logFile = arrtemp[0];
 				}
 				else {
 					// Create new ApplicationData folder and log-file if not existing yet
-					logfiletemp = Path.Combine( Directory.CreateDirectory( Environment.GetFolderPath(
+					_logFile = Path.Combine( Directory.CreateDirectory( Environment.GetFolderPath(
 						Environment.SpecialFolder.ApplicationData ) ).FullName,
 						"NQLog." + GetMD5Hash( Environment.CurrentDirectory )+".txt" );
 				}
-				_logFile = logfiletemp;
 			
 				// With "lni" the filters and the path are still set up but no writer is opened, so
 				// file-bound messages are dropped while events still fire.
@@ -613,8 +611,8 @@ namespace JallaVio.NQ.Core {
 				// parameterless constructor and receives the host object through InitDependent.
 				// Otherwise a constructor taking exactly the static type S is required.
 				if ( typeof( INQDependentService<S> ).IsAssignableFrom( typeof( T ) ) ) {
-					T instance = (T)(object)this.CreateServiceInstance<INQDependentService<S>>( serviceInterface, null, null, false );
-					(( INQDependentService<S> )(object)instance).InitDependent( dependent );
+					T instance = (T)this.CreateServiceInstance<INQDependentService<S>>( serviceInterface, null, null, false );
+					(( INQDependentService<S> )instance).InitDependent( dependent );
 					return instance;
 				}
 				else {
@@ -644,8 +642,8 @@ namespace JallaVio.NQ.Core {
 				// dep2) for INQDependentService2 implementers, otherwise a constructor with the
 				// static types S1, S2.
 				if ( typeof( INQDependentService2<S1, S2> ).IsAssignableFrom( typeof( T ) ) ) {
-					T instance = ( T )( object )this.CreateServiceInstance<INQDependentService2<S1, S2>>( serviceInterface, null, null, false );
-					( ( INQDependentService2<S1, S2> )( object )instance ).InitDependent( dep1, dep2 );
+					T instance = ( T )this.CreateServiceInstance<INQDependentService2<S1, S2>>( serviceInterface, null, null, false );
+					( ( INQDependentService2<S1, S2> )instance ).InitDependent( dep1, dep2 );
 					return instance;
 				}
 				else {
@@ -689,8 +687,8 @@ namespace JallaVio.NQ.Core {
 		public T CreateDependentServiceDirect<T, S>( Type serviceInterface, S dependent ) {
 			lock ( _syncObject ) {
 				if ( typeof( INQDependentService<S> ).IsAssignableFrom( typeof( T ) ) ) {
-					T instance = ( T )( object )this.CreateServiceInstanceDirect<INQDependentService<S>>( serviceInterface, null, null, false );
-					( ( INQDependentService<S> )( object )instance ).InitDependent( dependent );
+					T instance = ( T )this.CreateServiceInstanceDirect<INQDependentService<S>>( serviceInterface, null, null, false );
+					( ( INQDependentService<S> )instance ).InitDependent( dependent );
 					return instance;
 				}
 				else {
@@ -718,8 +716,8 @@ namespace JallaVio.NQ.Core {
 		public T CreateDependentServiceDirect2<T, S1, S2>( Type serviceInterface, S1 dep1, S2 dep2 ) {
 			lock ( _syncObject ) {
 				if ( typeof( INQDependentService2<S1, S2> ).IsAssignableFrom( typeof( T ) ) ) {
-					T instance = ( T )( object )this.CreateServiceInstanceDirect<INQDependentService2<S1, S2>>( serviceInterface, null, null, false );
-					( ( INQDependentService2<S1, S2> )( object )instance ).InitDependent( dep1, dep2 );
+					T instance = ( T )this.CreateServiceInstanceDirect<INQDependentService2<S1, S2>>( serviceInterface, null, null, false );
+					( ( INQDependentService2<S1, S2> )instance ).InitDependent( dep1, dep2 );
 					return instance;
 				}
 				else {
@@ -1151,9 +1149,8 @@ namespace JallaVio.NQ.Core {
 						// The match is on the exact runtime type, so a subclass instance finds no
 						// info. If two infos share a ServiceType, SingleOrDefault throws and the
 						// catch returns null.
-						INQServiceInfo info = _serviceInfos.Values.Where(
+						return _serviceInfos.Values.Where(
 							s => s.ServiceType == serviceObject.GetType() ).SingleOrDefault();
-						return info;
 					}
 					catch ( Exception ) {
 						return null;
@@ -1242,7 +1239,7 @@ namespace JallaVio.NQ.Core {
 			else {
 				INQServiceInfo servinfo = GetServiceInfoFromObject(serviceObject);
 				if ( servinfo != null && servinfo.InvokeMethod != null ) {
-					servinfo.InvokeMethod.Invoke( serviceObject, (Object[])null);
+					servinfo.InvokeMethod.Invoke( serviceObject, null);
 				}
 			}
 		}
@@ -1266,7 +1263,7 @@ namespace JallaVio.NQ.Core {
 			else {
 				INQServiceInfo servinfo = GetServiceInfoFromObject(serviceObject);
 				if ( servinfo != null && servinfo.QuitMethod != null ) {
-					servinfo.QuitMethod.Invoke( serviceObject, (Object[])null);
+					servinfo.QuitMethod.Invoke( serviceObject, null);
 				}
 			}
 		}
@@ -1304,8 +1301,7 @@ namespace JallaVio.NQ.Core {
 					( System.Reflection.AssemblyDescriptionAttribute )System.Attribute.GetCustomAttribute(
 					assembly, typeof( System.Reflection.AssemblyDescriptionAttribute ) );
 
-				System.Reflection.AssemblyName an = assembly.GetName();
-				System.Version aver = an.Version;
+				System.Version aver = assembly.GetName().Version;
 
 				res = string.Format( "{0} {5} (Build: {1}.{2}.{3}.{4})",
 					productName, aver.Major, aver.Minor, aver.Build,
@@ -1737,7 +1733,7 @@ namespace JallaVio.NQ.Core {
 			if ( realserv == null ) {
 				realserv = serviceInterface;
 			}
-			else if ( realserv != null ) {
+			else {
 				//Exit, if a substituation applies and singleton is specified
 				if ( singleInstance ) {
 					return default( T );
